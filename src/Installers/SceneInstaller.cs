@@ -1,0 +1,116 @@
+using Dalvitix.Runtime.CameraView;
+using Dalvitix.Runtime.EntryPoints;
+using Dalvitix.Runtime.Environment;
+using Dalvitix.Runtime.Events;
+using Dalvitix.Runtime.Layers;
+using Dalvitix.Runtime.UI;
+using UnityEngine;
+using Zenject;
+
+namespace Dalvitix.Runtime.Installers
+{
+    /// <summary>
+    /// Registers the scene's views, controllers and config arrays with Zenject.
+    /// </summary>
+    public class SceneInstaller : MonoInstaller
+    {
+        [Header("Scene References")]
+        [SerializeField] private CameraInfos[] _cameraInfos;
+
+        [Header("UI Panels")]
+        [SerializeField] private MainUIPanelView _mainUIPanelView;
+
+        [Header("Controllers")]
+        [SerializeField] private LayersController _layersController;
+        [SerializeField] private CameraController _cameraController;
+
+        [Header("Envinronment")]
+        [SerializeField] private EnvironmentInfo[] _environmentInfo;
+
+        /// <summary>
+        /// BurgerMenuView, ChoicePanelView and ViewportEventTrigger are looked up under the
+        /// MainUIPanelView object, so they must be its children.
+        /// </summary>
+        public override void InstallBindings()
+        {
+            BindUIPanels();
+            BindControllers();
+            BindBurgerMenu();
+            BindChoicePanel();
+            CameraView();
+            BindCameraInfos();
+            BindEnvinronmentInfo();
+            BindViewportEventTrigger();
+        }
+
+        private void BindUIPanels()
+        {
+            Container
+                .Bind<MainUIPanelView>()
+                .FromComponentInNewPrefab(_mainUIPanelView)
+                .AsSingle()
+                .NonLazy();
+        }
+
+        private void BindControllers()
+        {
+            Container
+                .Bind<LayersController>()
+                .FromComponentInNewPrefab(_layersController)
+                .AsSingle()
+                .NonLazy();
+        }
+
+        private void BindBurgerMenu()
+        {
+            Container
+                .Bind<BurgerMenuView>()
+                .FromComponentInHierarchy(_mainUIPanelView.gameObject)
+                .AsSingle()
+                .NonLazy();
+        }
+
+        private void BindChoicePanel()
+        {
+            Container
+                .Bind<ChoicePanelView>()
+                .FromComponentInHierarchy(_mainUIPanelView.gameObject)
+                .AsSingle()
+                .NonLazy();
+        }
+
+        private void CameraView()
+        {
+            Container
+                .Bind<CameraController>()
+                .FromComponentOn(_cameraController.gameObject)
+                .AsSingle()
+                .NonLazy();
+        }
+        
+        private void BindCameraInfos()
+        {
+            Container
+                .Bind<CameraInfos[]>()
+                .WithId("CameraInfos")
+                .FromInstance(_cameraInfos);
+        }
+
+        private void BindEnvinronmentInfo()
+        {
+            Container
+                .Bind<EnvironmentInfo[]>()
+                .WithId("EnvironmentInfo")
+                .FromInstance(_environmentInfo);
+        }
+
+        private void BindViewportEventTrigger()
+        {
+            Container
+                .Bind<ViewportEventTrigger>()
+                .FromComponentInHierarchy(_mainUIPanelView.gameObject)
+                .AsSingle()
+                .NonLazy();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Dalvitix.Runtime.UI
+{
+    public class TwoFloorsHouseOverviewRedPanelView : UIPanel
+    {
+    }
+}
