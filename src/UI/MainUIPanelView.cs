@@ -70,12 +70,12 @@ namespace Dalvitix.Runtime.UI
             }
         }
 
-        private void OnNextButtonPressed()
+        public void OnNextButtonPressed()
         {
             OnNextLayerButtonPressedEvent?.Invoke();
         }
 
-        private void OnPreviousButtonPressed()
+        public void OnPreviousButtonPressed()
         {
             OnPreviousLayerButtonPressedEvent?.Invoke();
         }
