@@ -4,6 +4,8 @@ namespace Dalvitix.Runtime.UI
 {
     public class OneFloorHouseOverviewPanelView : UIPanel
     {
+        [SerializeField] private GameObject _loader;
+
         private void OnEnable()
         {
             
@@ -16,12 +18,12 @@ namespace Dalvitix.Runtime.UI
 
         public void EnableLoader()
         {
-            
+            _loader.SetActive(true);
         }
 
         public void DisableLoader()
         {
-            
+            _loader.SetActive(false);
         }
     }
 }
