@@ -251,7 +251,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> Coroutines = new();
         static int _frame;
 
-        public static bool Loaded { get; private set; }
+        internal static bool Loaded { get; private set; }
 
         public static void Unload()
         {
