@@ -1,5 +1,5 @@
-// Stand-in for DOTween (DG.Tweening), not DOTween's code: the two shortcuts that src/ calls, eased
-// out and ended on the target, advanced each frame by Time.deltaTime by a runner object in the scene.
+// Stand-in for DOTween (DG.Tweening), not DOTween's code: the shortcuts that src/ calls, eased out
+// and ended on the target, advanced each frame by Time.deltaTime by a runner object in the scene.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,6 +8,7 @@ namespace DG.Tweening
 {
     public class Tween : CustomYieldInstruction
     {
+        internal Component target;
         internal Action<float> apply;
         internal float duration, elapsed;
 
@@ -23,18 +24,21 @@ namespace DG.Tweening
             var start = target.eulerAngles;
             static float Turn(float from, float to) => ((to - from) % 360f + 540f) % 360f - 180f;
             var turn = new Vector3(Turn(start.x, endValue.x), Turn(start.y, endValue.y), Turn(start.z, endValue.z));
-            return Play(duration, p => target.rotation = Quaternion.Euler(start.x + turn.x * p, start.y + turn.y * p, start.z + turn.z * p));
+            return Play(target, duration, p => target.rotation = Quaternion.Euler(start.x + turn.x * p, start.y + turn.y * p, start.z + turn.z * p));
         }
 
         public static Tween DOFieldOfView(this Camera target, float endValue, float duration)
         {
             float start = target.fieldOfView;
-            return Play(duration, p => target.fieldOfView = start + (endValue - start) * p);
+            return Play(target, duration, p => target.fieldOfView = start + (endValue - start) * p);
         }
 
-        static Tween Play(float duration, Action<float> apply)
+        /// <summary>Removes the target's tweens where they stand, without ending them.</summary>
+        public static void DOKill(this Component target) => TweenRunner.Current().tweens.RemoveAll(t => t.target == target);
+
+        static Tween Play(Component target, float duration, Action<float> apply)
         {
-            var tween = new Tween { duration = duration, apply = apply };
+            var tween = new Tween { target = target, duration = duration, apply = apply };
             TweenRunner.Current().tweens.Add(tween);
             return tween;
         }

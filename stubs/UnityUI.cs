@@ -69,6 +69,8 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public Vector2 delta;
+        public Vector2 position;
+        public Vector2 pressPosition;
     }
 
     public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }

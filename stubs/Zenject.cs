@@ -43,13 +43,9 @@ namespace Zenject
         public Binder<T> FromInstance(T instance) { provide = () => instance; return this; }
         public Binder<T> FromComponentOn(GameObject gameObject) { provide = () => gameObject.GetComponent<T>(); return this; }
 
-        /// <summary>
-        /// Looks under the object, or under the instance that this container made of it where it is
-        /// a prefab.
-        /// </summary>
-        public Binder<T> FromComponentInHierarchy(GameObject gameObject)
+        public Binder<T> FromResolveGetter<TObj>(Func<TObj, T> method)
         {
-            provide = () => _container.InstanceOf(gameObject).GetComponentsInChildren<T>(true).First();
+            provide = () => method((TObj)_container.Resolve(typeof(TObj), null));
             return this;
         }
 
@@ -67,7 +63,6 @@ namespace Zenject
     {
         const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         readonly List<Binding> _bindings = new();
-        readonly Dictionary<GameObject, GameObject> _instances = new();
         readonly HashSet<object> _injected = new(ReferenceEqualityComparer.Instance);
 
         public Binder<T> Bind<T>()
@@ -100,8 +95,6 @@ namespace Zenject
                 Resolve(binding.type, binding.id);
         }
 
-        internal GameObject InstanceOf(GameObject gameObject) => _instances.GetValueOrDefault(gameObject, gameObject);
-
         /// <summary>
         /// The instance is made inactive and injected before it is activated, so its behaviours'
         /// OnEnable see their injections; an AsSingle one is kept before it is injected, so two
@@ -113,7 +106,6 @@ namespace Zenject
             prefab.SetActive(false);
             var copy = Object.Instantiate(prefab);
             prefab.SetActive(active);
-            _instances[prefab] = copy;
             object result = copy.GetComponentsInChildren<T>(true).First();
             if (binding.single)
                 binding.instance = result;
@@ -123,7 +115,7 @@ namespace Zenject
             return result;
         }
 
-        object Resolve(Type type, object id)
+        internal object Resolve(Type type, object id)
         {
             var binding = _bindings.FirstOrDefault(b => b.type == type && Equals(b.id, id))
                 ?? throw new InvalidOperationException($"Unable to resolve {type.Name}{(id == null ? "" : $" with ID {id}")}");

@@ -46,14 +46,19 @@ namespace Tests
         }
 
         [Fact]
-        public void PointerOnTheViewportStopsADragUntilTheCameraTurnsItBackOn()
+        public void APresetMoveThePointerOnTheViewportAndAZoomStopADragUntilTheyEnd()
         {
             var game = new Game();
-            game.Run("frames 110", "pointer enter Viewport", "drag 1 0 1");
+            game.Run("drag 1 0 50", "frames 60", "drag 0 0 1");
             Assert.Equal("10.0 10.0 0.0", game["camera"]);
 
-            game.Run("drag 1 0 1");
+            game.Run("pointer enter Viewport", "drag 1 0 2");
+            Assert.Equal("10.0 10.0 0.0", game["camera"]);
+            game.Run("pointer exit Viewport", "drag 1 0 1");
             Assert.NotEqual("10.0 10.0 0.0", game["camera"]);
+
+            game.Run("click OneFloorHouseButton", "click ZoomButton", "frames 110", "drag 5 0 10");
+            Assert.Equal("25.0 85.0 0.0", game["camera"]);
         }
 
         [Fact]

@@ -82,6 +82,10 @@ namespace Tests
             game.Run("icon 2");
             Assert.Equal("off", game["loading"]);
             Assert.Equal("OneFloorHouseOverviewLayerView_2_memory", game["skybox"]);
+
+            game.Run("icon 1", "click HomeButton", "frames 1");
+            Assert.Equal("off", game["loading"]);
+            Assert.Equal("HousesOverviewLayerView_2_memory", game["skybox"]);
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace Tests
             {
                 var context = server.GetContext();
                 context.Response.StatusCode = context.Request.RawUrl == "/sheet/export?format=csv" ? 200 : 404;
-                context.Response.Close(Encoding.UTF8.GetBytes("Lot,Access code\n7,1234\n8,5678\n"), false);
+                context.Response.Close(Encoding.UTF8.GetBytes("Lot,Access code\n7,1234\n8,5678\n7,1234\n"), false);
             });
 
             var game = new Game(url);

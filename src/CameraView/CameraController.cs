@@ -59,6 +59,7 @@ namespace Dalvitix.Runtime.CameraView
         private float _currentIncrementZoom;
 
         private bool _abilityRotation;
+        private bool _pinch;
         private float _currentZoomVelocity;
 
         private Touch _touchZero;
@@ -114,16 +115,16 @@ namespace Dalvitix.Runtime.CameraView
 
         private void Update()
         {
-            if (Input.GetMouseButton(0) && _abilityRotation)
+            if (Input.GetMouseButton(0) && _abilityRotation && !_pinch)
             {
                 Rotation(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y"));
             }
 
-            // Two touches mean a pinch, which blocks rotation; any other touch count turns
-            // rotation on every frame, which also overrides viewport and tween locks.
+            // Two touches mean a pinch, which blocks rotation apart from the viewport and tween
+            // locks; any other touch count lifts only the pinch's block.
             if (Input.touchCount == 2)
             {
-                _abilityRotation = false;
+                _pinch = true;
 
                 _touchZero = Input.GetTouch(0);
                 _touchOne = Input.GetTouch(1);
@@ -142,7 +143,7 @@ namespace Dalvitix.Runtime.CameraView
             }
             else
             {
-                _abilityRotation = true;
+                _pinch = false;
             }
 
             // Runs every frame, so the smoothed increment from earlier zooms keeps decaying even
@@ -175,8 +176,9 @@ namespace Dalvitix.Runtime.CameraView
 
         private IEnumerator MoveToRotateCoroutine(Transform eulerAngles, float fieldOfView, float time, Action onFinish = null)
         {
-            // Neither tween is killed when a new move starts, so an earlier tween can still be
-            // running alongside the new one.
+            // The tweens of an earlier move are killed, so they don't run alongside the new ones.
+            transform.DOKill();
+            _camera.DOKill();
             var tweenRotate = transform.DORotate(eulerAngles.eulerAngles, time);
             var tweenFieldOfView = _camera.DOFieldOfView(fieldOfView, time);
 

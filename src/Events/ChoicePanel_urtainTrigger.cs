@@ -22,13 +22,14 @@ namespace Dalvitix.Runtime.Events
 
         public override void OnEndDrag(PointerEventData eventData)
         {
-            // Vertical-dominant drags are ignored. The comparison uses only the last frame's
-            // delta, not the total drag.
-            if (Mathf.Abs(eventData.delta.x) > Mathf.Abs(eventData.delta.y))
+            // Vertical-dominant drags are ignored. The comparison uses the total drag, from the
+            // press to the release.
+            Vector2 swipe = eventData.position - eventData.pressPosition;
+            if (Mathf.Abs(swipe.x) > Mathf.Abs(swipe.y))
             {
                 // A leftward swipe opens the panel and a rightward one closes it; a swipe toward
                 // the state already shown does nothing.
-                if (eventData.delta.x < 0 && !_choicePanelView.IsOpen)
+                if (swipe.x < 0 && !_choicePanelView.IsOpen)
                 {
                     _choicePanelView.SwipeOpenСurtain();
                     _choicePanelView.OpenChoicePanel();
@@ -37,7 +38,7 @@ namespace Dalvitix.Runtime.Events
                     // it.
                     _mainUIPanelView.EnableTriggerPanel();
                 }
-                if (eventData.delta.x > 0 && _choicePanelView.IsOpen)
+                if (swipe.x > 0 && _choicePanelView.IsOpen)
                 {
                     _choicePanelView.SwipeCloseCurtain();
                     _choicePanelView.CloseChoicePanel();

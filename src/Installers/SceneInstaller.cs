@@ -29,7 +29,7 @@ namespace Dalvitix.Runtime.Installers
 
         /// <summary>
         /// BurgerMenuView, ChoicePanelView and ViewportEventTrigger are looked up under the
-        /// MainUIPanelView object, so they must be its children.
+        /// MainUIPanelView instance that is bound, so they must be its children.
         /// </summary>
         public override void InstallBindings()
         {
@@ -65,7 +65,7 @@ namespace Dalvitix.Runtime.Installers
         {
             Container
                 .Bind<BurgerMenuView>()
-                .FromComponentInHierarchy(_mainUIPanelView.gameObject)
+                .FromResolveGetter<MainUIPanelView>(mainUIPanelView => mainUIPanelView.GetComponentInChildren<BurgerMenuView>(true))
                 .AsSingle()
                 .NonLazy();
         }
@@ -74,7 +74,7 @@ namespace Dalvitix.Runtime.Installers
         {
             Container
                 .Bind<ChoicePanelView>()
-                .FromComponentInHierarchy(_mainUIPanelView.gameObject)
+                .FromResolveGetter<MainUIPanelView>(mainUIPanelView => mainUIPanelView.GetComponentInChildren<ChoicePanelView>(true))
                 .AsSingle()
                 .NonLazy();
         }
@@ -108,7 +108,7 @@ namespace Dalvitix.Runtime.Installers
         {
             Container
                 .Bind<ViewportEventTrigger>()
-                .FromComponentInHierarchy(_mainUIPanelView.gameObject)
+                .FromResolveGetter<MainUIPanelView>(mainUIPanelView => mainUIPanelView.GetComponentInChildren<ViewportEventTrigger>(true))
                 .AsSingle()
                 .NonLazy();
         }

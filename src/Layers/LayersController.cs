@@ -213,6 +213,10 @@ namespace Dalvitix.Runtime.Layers
             }
             else
             {
+                // An earlier load still running is stopped too, so it can't apply its screen
+                // over this one.
+                KillCoroutine(ref _coroutine);
+                _mainUIPanelView.DisableLoadingCircle();
                 for (int i = 0; i < _materialsViews.Length; i++)
                 {
                     if (nameLayer == _materialsViews[i].GetNameLayer)
@@ -241,17 +245,20 @@ namespace Dalvitix.Runtime.Layers
             string asssetbundleUrl = Path.Combine(Application.streamingAssetsPath, assetBundleName);
 
 
-            UnityWebRequest request;
-            // Retries until the request succeeds and creates a new request on each attempt; a
-            // bundle that can never load keeps the loading circle on.
+            UnityWebRequest request = null;
+            // Retries until the request succeeds and creates a new request on each attempt,
+            // disposing the one before; a bundle that can never load keeps the loading circle on
+            // until another screen is set.
             do
             {
+                request?.Dispose();
                 request = UnityWebRequestAssetBundle.GetAssetBundle(asssetbundleUrl, 0);
                 yield return request.SendWebRequest();
             }
             while (request.result != UnityWebRequest.Result.Success);
 
             AssetBundle bundle = DownloadHandlerAssetBundle.GetContent(request);
+            request.Dispose();
             Cubemap skyboxCubemap = bundle.LoadAsset<Cubemap>(assetBundleName);
             RenderSettings.skybox.SetTexture("_Tex", skyboxCubemap);
             // Passing false unloads the bundle but keeps the loaded cubemap for the skybox.

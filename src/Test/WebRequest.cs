@@ -72,10 +72,10 @@ namespace Test
                     continue;
                 }
 
-                var lot = values[0];
-                var accessCode = values[1];
+                var lot = values[0].Trim(TRIM_CHARS);
+                var accessCode = values[1].Trim(TRIM_CHARS);
 
-                lotsAndAccessCodes.Add(lot, accessCode);
+                lotsAndAccessCodes[lot] = accessCode;
             }
             return lotsAndAccessCodes;
         }

@@ -40,6 +40,11 @@ namespace Dalvitix.Runtime.UI
             _choicePanelView = choicePanelView;
         }
 
+        private void Awake()
+        {
+            _contentStartPos = _contentRect.anchoredPosition;
+        }
+
         private void OnEnable()
         {
             _layersController.OnLayerOpenedEvent += OnLayerOpened;
