@@ -22,19 +22,19 @@ namespace Dalvitix.Runtime.UI
             _animatorChoicePanel.Play(_animationCalmChoicePanel);
         }
 
-        public void SwipeOpenСurtain()
+        public void SwipeOpenCurtain()
         {
-            _animatorСurtain.Play(_animationSwipeOpenСurtain);
+            _animatorСurtain.Play(_animationSwipeOpenCurtain);
         }
         public void SwipeCloseCurtain()
         {
-            _animatorСurtain.Play(_animation_SwipeCloseСurtain);
+            _animatorСurtain.Play(_animationSwipeCloseCurtain);
         }
 
         private int _animationOpenChoicePanel = Animator.StringToHash("Animation_OpenChoicePanel");
         private int _animationCloseChoicePanel = Animator.StringToHash("Animation_CloseChoicePanel");
         private int _animationCalmChoicePanel = Animator.StringToHash("Animation_CalmChoicePanel");
-        private int _animationSwipeOpenСurtain = Animator.StringToHash("Animation_SwipeOpenСurtain");
-        private int _animation_SwipeCloseСurtain = Animator.StringToHash("Animation_SwipeCloseСurtain");
+        private int _animationSwipeOpenCurtain = Animator.StringToHash("Animation_SwipeOpenСurtain");
+        private int _animationSwipeCloseCurtain = Animator.StringToHash("Animation_SwipeCloseСurtain");
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Dalvitix.Runtime.UI
 {
-    public class OpenChoicePanelСurtainView : MonoBehaviour
+    public class OpenChoicePanelCurtainView : MonoBehaviour
     {
     }
 }

@@ -8,7 +8,7 @@ namespace Dalvitix.Runtime.Events
     /// <summary>
     /// Opens or closes the choice panel on a mostly horizontal swipe or on a click.
     /// </summary>
-    public class ChoicePanelСurtainTrigger : EventTrigger
+    public class ChoicePanelCurtainTrigger : EventTrigger
     {
         private ChoicePanelView _choicePanelView;
         private MainUIPanelView _mainUIPanelView;
@@ -31,7 +31,7 @@ namespace Dalvitix.Runtime.Events
                 // the state already shown does nothing.
                 if (swipe.x < 0 && !_choicePanelView.IsOpen)
                 {
-                    _choicePanelView.SwipeOpenСurtain();
+                    _choicePanelView.SwipeOpenCurtain();
                     _choicePanelView.OpenChoicePanel();
                     _choicePanelView.IsOpen = true;
                     // The trigger panel is only enabled on open; MainPanelEventsTrigger disables
@@ -51,7 +51,7 @@ namespace Dalvitix.Runtime.Events
         {
             if (!_choicePanelView.IsOpen)
             {
-                _choicePanelView.SwipeOpenСurtain();
+                _choicePanelView.SwipeOpenCurtain();
                 _choicePanelView.OpenChoicePanel();
                 _choicePanelView.IsOpen = true;
                 _mainUIPanelView.EnableTriggerPanel();
