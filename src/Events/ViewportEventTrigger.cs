@@ -10,7 +10,7 @@ namespace Dalvitix.Runtime.Events
     {
         public event OnPointerEnterExitHandler PointerEnterExitEvent;
 
-        public delegate void OnPointerEnterExitHandler(bool pointerObject);
+        public delegate void OnPointerEnterExitHandler(bool abilityRotation);
 
         /// <summary>
         /// The value passed is the new drag-rotation permission: false on enter blocks rotation,

@@ -37,9 +37,9 @@ namespace Dalvitix.Runtime.Installers
             BindControllers();
             BindBurgerMenu();
             BindChoicePanel();
-            CameraView();
+            BindCameraController();
             BindCameraInfos();
-            BindEnvinronmentInfo();
+            BindEnvironmentInfo();
             BindViewportEventTrigger();
         }
 
@@ -79,7 +79,7 @@ namespace Dalvitix.Runtime.Installers
                 .NonLazy();
         }
 
-        private void CameraView()
+        private void BindCameraController()
         {
             Container
                 .Bind<CameraController>()
@@ -96,7 +96,7 @@ namespace Dalvitix.Runtime.Installers
                 .FromInstance(_cameraInfos);
         }
 
-        private void BindEnvinronmentInfo()
+        private void BindEnvironmentInfo()
         {
             Container
                 .Bind<EnvironmentInfo[]>()

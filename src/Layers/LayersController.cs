@@ -158,13 +158,13 @@ namespace Dalvitix.Runtime.Layers
         /// Returns 0 when no layer has that exact runtime type, which is the same result as a match
         /// at index 0.
         /// </summary>
-        public int IdentifyLayerIndex(System.Type choiceInjectionPatternsLayerView)
+        public int IdentifyLayerIndex(System.Type layerViewType)
         {
             int indexLayerView = 0;
             
             for(int i = 0; i < LayerViews.Length; i++)
             {
-                if (LayerViews[i].GetType() == choiceInjectionPatternsLayerView)
+                if (LayerViews[i].GetType() == layerViewType)
                 {
                     indexLayerView = i;
                     break;
@@ -242,7 +242,7 @@ namespace Dalvitix.Runtime.Layers
 
             string assetBundleName = _environmentInfos[layerIndex].GetNameEnvironment(screenIndex).GetNameEnviroment;
             // The bundle file name is also the name of the cubemap asset inside it.
-            string asssetbundleUrl = Path.Combine(Application.streamingAssetsPath, assetBundleName);
+            string assetBundleUrl = Path.Combine(Application.streamingAssetsPath, assetBundleName);
 
 
             UnityWebRequest request = null;
@@ -252,7 +252,7 @@ namespace Dalvitix.Runtime.Layers
             do
             {
                 request?.Dispose();
-                request = UnityWebRequestAssetBundle.GetAssetBundle(asssetbundleUrl, 0);
+                request = UnityWebRequestAssetBundle.GetAssetBundle(assetBundleUrl, 0);
                 yield return request.SendWebRequest();
             }
             while (request.result != UnityWebRequest.Result.Success);
