@@ -180,7 +180,7 @@ namespace Dalvitix.Runtime.CameraView
             transform.DOKill();
             _camera.DOKill();
             var tweenRotate = transform.DORotate(eulerAngles.eulerAngles, time);
-            var tweenFieldOfView = _camera.DOFieldOfView(fieldOfView, time);
+            _camera.DOFieldOfView(fieldOfView, time);
 
             yield return tweenRotate.WaitForCompletion();
 

@@ -31,7 +31,7 @@ namespace Dalvitix.Runtime.Events
 
         public void OnPointerExit(PointerEventData eventData)
         {
-            Cursor.SetCursor(null, new Vector2(0, 0), CursorMode.Auto);
+            Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
         }
     }
 }

@@ -176,9 +176,7 @@ namespace Dalvitix.Runtime.Layers
 
         public string IdentifyLayerName(int layerIndex)
         {
-            string nameLayer = _layerViews[layerIndex].GetType().Name;
-
-            return nameLayer;
+            return _layerViews[layerIndex].GetType().Name;
         }
 
         /// <summary>
